@@ -1,0 +1,210 @@
+using UnityEngine;
+using GlobalScripts;
+
+/// <summary>
+/// Enemy tank that drives its waypoints, aims its turret and barrel at the player, and fires
+/// shells. pd is its health, from 100 down to 0.
+/// </summary>
+public class MoveAiTank : MonoBehaviour {
+	public float pd = 100;
+	public WheelCollider[] Wheel;
+
+	GameObject mytank;
+
+	public Transform carronSP;
+	public Transform Carron;
+	public Transform Turret;
+	public Transform gyroBase;
+	public Transform gyro;
+	float shotTime = 0.0f;
+	Vector3 realAimPos = Vector3.zero;
+
+	public GameObject AiTankShootFlame;
+	public GameObject AiTankShell;
+	public GameObject destroyTank;
+	Vector3  currentWaypoint ;
+	public Transform[] wayPoints;
+	private int currentIndex = 0;
+	bool Isaitankshell = false;
+	bool Isaitankway = true;
+	public GameObject[] smoke;
+	public GameObject myHealthbar;
+	Vector3 offset = Vector3.zero;
+	public Transform[] wheels;
+	// Use this for initialization
+	void Start () {
+		offset = new Vector3(Random.Range(-1.0f,1.0f), Random.Range(0.2f,6.0f), Random.Range(-1.0f,1.0f));
+		mytank = GameObject.FindGameObjectWithTag ("mytank");
+		foreach (WheelCollider WC in Wheel) {
+			// Infinite brake torque keeps the wheel colliders from rolling. Movement is done by
+			// Translate instead.
+			WC.brakeTorque = Mathf.Infinity;
+		}
+		currentWaypoint = wayPoints[currentIndex].position;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		float qt,jt = 0.0f;
+		// Stays idle until the intro camera ends.
+		if (!GameManager.instance.isstart) {
+			return;
+		}
+		if (GlobalScripts.GlobalInfo.isPause) {
+			myHealthbar.SetActive (false);
+		} else {
+			myHealthbar.SetActive (true);
+		}
+		// Fire range is 130 while undamaged. Once any tank is hit, isStartlauch is set and every
+		// tank uses a range of 200.
+		if (pd != 0) {
+			if (GlobalInfo.isStartlauch) {
+				if (Vector3.Distance (transform.position, mytank.transform.position) < 200) {
+					Isaitankshell = true;
+				} else {
+					Isaitankshell = false;
+				}
+			} else {
+				if (pd == 100) {
+					if (Vector3.Distance (transform.position, mytank.transform.position) < 130) {
+						Isaitankshell = true;
+					} else {
+						Isaitankshell = false;
+					}
+				} else {
+					GlobalInfo.isStartlauch =true;
+					if (Vector3.Distance (transform.position, mytank.transform.position) < 100) {
+						Isaitankshell = true;
+					} else {
+						Isaitankshell = false;
+					}
+				}
+			}
+				if (Isaitankway) {
+					foreach (Transform trans in wheels) {
+						trans.Rotate (250 * Time.deltaTime, 0, 0);
+					}
+				}
+				if (!Isaitankshell && !Isaitankway) {
+					return;
+				}
+				if (Isaitankshell) {
+					shotTime += Time.deltaTime;
+					realAimPos = mytank.transform.position;
+					
+					Vector3 dis = Vector3.zero; 
+				
+					dis = realAimPos - Turret.position;
+					qt = Vector3.Angle (Turret.up, dis);
+				
+				
+					jt = Vector3.Angle (Turret.up, carronSP.forward);
+					// Barrel elevation is kept within 80–100° from the turret's up axis, which is
+					// about ±10° of pitch.
+					qt = Mathf.Clamp (qt, 80, 100);
+					jt = (qt - jt) * Mathf.PI / 180;
+					
+					// Limits barrel pitch to 0.5 rad/s.
+					float maxRad = 0.5f * Time.deltaTime;	                               
+					if (Mathf.Abs (jt) > maxRad) {
+						jt = Mathf.Sign (jt) * maxRad;
+					}
+					Carron.RotateAroundLocal (new Vector3 (1, 0, 0), jt);
+					
+					
+					// Projects the target onto the turret plane through gyro so that only yaw is
+					// measured for the turret.
+					dis = realAimPos - gyroBase.position;
+					qt = Vector3.Angle (Turret.up, dis);
+					qt = dis.magnitude * Mathf.Cos (qt * Mathf.PI / 180);
+					dis = Turret.up * qt;
+					gyro.position = gyroBase.position + dis;
+					gyro.LookAt (realAimPos, Turret.up);
+					qt = Vector3.Angle (Turret.forward, gyro.forward);
+					qt = qt * Mathf.PI / 180;
+					// Limits turret yaw to 0.3 rad/s. The sign comes from which side of
+					// Turret.right the target lies on.
+					jt = 0.3f * Time.deltaTime;
+					if (qt > jt)
+						qt = jt;
+					jt = Vector3.Angle (Turret.right, gyro.forward);
+					if (jt != 90) {
+						if (jt > 90)
+							qt = -qt;
+						Turret.RotateAroundLocal (new Vector3 (0, 1, 0), qt);
+					}
+					// A new random threshold is drawn every frame, so the actual gap between shots
+					// varies and is not a clean 3–7 s.
+					if (shotTime > Random.Range(3.0f,7.0f)) {
+						shotTime = 0.0f;
+						GameObject AiTankflame = (GameObject)Instantiate (AiTankShootFlame, carronSP.position, carronSP.rotation);
+						GameObject AiTankShelltemp = (GameObject)Instantiate (AiTankShell, carronSP.position, carronSP.rotation);
+						AiTankShelltemp.transform.LookAt (mytank.transform.position+offset);
+					}
+					// The aim offset is re-rolled each frame to scatter shots near the player.
+					offset = new Vector3(Random.Range(-0.5f,0.5f), Random.Range(0.2f,0.6f), Random.Range(-0.5f,0.5f));
+				}
+				if (Isaitankway) {
+					transform.Translate (transform.forward * Time.deltaTime * 1, Space.World);
+					Vector3 pathpos = new Vector3 (currentWaypoint.x, transform.position.y, currentWaypoint.z);
+					float angel = Vector3.Angle (transform.forward, (pathpos - transform.position).normalized);
+					// Turns at 50°/s toward the waypoint, measured on the tank's own height, and
+					// only once it is off by more than one frame's turn.
+					if (angel > Time.deltaTime * 50) {
+						if (Vector3.Angle (transform.right, (pathpos - transform.position).normalized) < 90) {
+							transform.RotateAround (transform.position, transform.up, Time.deltaTime * 50);
+						} else {
+							transform.RotateAround (transform.position, transform.up, -Time.deltaTime * 50);
+						}
+					}
+					if (Vector3.Distance (transform.position, currentWaypoint) < 5) {
+						currentIndex++;
+						// After the last waypoint the tank stops moving for good, but it can still
+						// fire.
+						if (currentIndex >= wayPoints.Length) {
+							currentIndex = 0;
+							Isaitankway = false;	
+						} else {
+							currentWaypoint = wayPoints [currentIndex].position;	
+						}
+					}
+				}
+		}else{
+			// At zero health the tank hides itself and leaves a wreck in its place.
+			gameObject.SetActive(false);
+			GameObject tankdes = (GameObject)Instantiate(destroyTank, transform.position, transform.rotation);
+		}
+	}
+	
+	public void HealthFunc(float blood){
+		pd -=blood;
+		// Health is clamped at 0, and childcount drops only on the hit that first reaches 0.
+		if(pd<=0){
+			pd=0;
+			GameManager.childcount--;
+		}
+
+		if(pd>0 && pd <50){
+			smoke[0].SetActive(true);
+			smoke[1].SetActive(true);
+		}
+
+	}
+	void OnGUI(){
+		if(Carron.renderer.isVisible){
+			Vector3 carronpos = Camera.main.WorldToScreenPoint(Carron.position);
+			float heit = 0f;
+			if(carronpos.z*3 <50){
+				heit = carronpos.z*3;
+			}else{
+				heit = 50;
+			}
+			if(pd >50){
+				GUI.color = Color.green;
+			}else{
+				GUI.color = Color.red;
+			}
+		}
+		
+	}
+}
