@@ -4,6 +4,7 @@ public class FPSController : MonoBehaviour {
 	public Transform gun_H;
 	public Transform gun_V;
 	public GameObject soldier;
+	public GameObject gunShell;
 	private Texture h_AimCross;
 	private Texture v_AimCross;
 	private Vector2 gunaimCrossPos;
@@ -57,10 +58,11 @@ public class FPSController : MonoBehaviour {
 		}
 		if(GlobalScripts.GlobalInfo.isgunshell){
 			gunFireTime += Time.deltaTime;
-			// Every 0.1 s of firing the spread grows, capped at 0.03 of screen width. Between
-			// ticks it shrinks.
+			// Every 0.1 s of firing a shell leaves gun_V and the spread grows, capped at 0.03 of
+			// screen width. Between ticks it shrinks.
 			if(gunFireTime>0.1f){
 				gunFireTime = 0f;
+				Instantiate(gunShell, gun_V.position, gun_V.rotation);
 				if(gunOffset<0.03f){
 					gunOffset += Time.deltaTime*0.3f;
 				}

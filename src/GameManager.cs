@@ -354,9 +354,9 @@ public class GameManager : MonoBehaviour {
 	}
 	
 	public void Replay(){
-		// After a win, levelnumber has already moved to the next mission, so it is stepped back to
-		// replay the same one. At 5 it was clamped and is left unchanged.
-		if(isnextlevel&&GlobalInfo.levelnumber !=5){
+		// After a win, GlobalInfo.levelnumber has already moved to the next mission, so it is stepped
+		// back to replay the same one. After mission 5 it was clamped and is left unchanged.
+		if(isnextlevel&&levelnumber !=5){
 			GlobalInfo.levelnumber--;
 		}
 		GlobalInfo.istankaim = false;
@@ -456,6 +456,7 @@ public class GameManager : MonoBehaviour {
 				Lisenter.transform.position = Camera.main.transform.position;
 				Lisenter.transform.parent = Camera.main.transform;
 			}
+			GlobalInfo.cameraFlag = true;
 			isstart = true;
 		}
 	}
@@ -474,6 +475,7 @@ public class GameManager : MonoBehaviour {
 			Lisenter.transform.position = Camera.main.transform.position;
 			Lisenter.transform.parent = Camera.main.transform;
 		}
+		GlobalInfo.cameraFlag = true;
 		isstart = true;
 	}
 	IEnumerator ActionCamera1(){
