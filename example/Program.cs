@@ -95,11 +95,12 @@ public static class Host {
 			return s.ToString();
 		}
 		GameManager g = manager;
-		s.AppendLine("mission " + GlobalInfo.levelnumber + (g.isstart ? "" : " (intro)") + ", shown: " + Shown(g.ingame, g.missionCom, g.complete,
-			g.missionFail, g.pauseMenu, g.briefingLabel[Math.Max(0, Math.Min(4, GlobalInfo.levelnumber - 1))]));
+		int mission = Array.FindIndex(g.Mission, m => m.activeSelf) + 1;
+		s.AppendLine("mission " + mission + (g.isstart ? "" : " (intro)") + ", shown: " + Shown(g.ingame, g.missionCom, g.complete,
+			g.missionFail, g.pauseMenu, g.briefingLabel[mission - 1]));
 		s.AppendFormat("time {0}  health {1:F2}  enemy bar {2:F2}  cannon {3:F2}  missile {4:F2}  enemies left {5}\n", g.timelabel.text,
 			g.myHealth.fillAmount, g.myBattery.fillAmount, g.firebutton.fillAmount, g.firebutton1.fillAmount, GameManager.childcount);
-		Transform aim = GlobalInfo.levelnumber == 1 ? g.fps.GetComponent<FPSController>().gun_V : g.mytank.GetComponent<MyTankController>().carronSP;
+		Transform aim = mission == 1 ? g.fps.GetComponent<FPSController>().gun_V : g.mytank.GetComponent<MyTankController>().carronSP;
 		foreach (string tag in new[] { "character", "EnemyTank", "moveEnemyTank" }) {
 			foreach (GameObject e in GameObject.FindGameObjectsWithTag(tag)) {
 				Vector3 d = e.transform.position - aim.position, f = aim.forward;
