@@ -227,6 +227,12 @@ public class JobTests {
 		Assert.True(animator.GetBool("IsDeath"));
 	}
 
+	static void Win () {
+		Run("skip");
+		KillAll();
+		Run("wait 5.5");
+	}
+
 	[Fact]
 	public void WinShowsCompleteSavesUpwardAndMovesOn () {
 		Mission(2);
@@ -241,21 +247,19 @@ public class JobTests {
 		Run("NextLevel");
 		Assert.Equal(3, GlobalInfo.levelnumber);
 		Assert.True(gm.Mission[2].activeSelf);
-
-		Mission(4);
-		Run("skip");
-		KillAll();
-		Run("wait 5.5");
+		PlayerPrefs.SetInt("HijackLevel", 4);
+		Win();
 		Assert.True(gm.missionCom.activeSelf);
 		Assert.Equal(4, PlayerPrefs.GetInt("HijackLevel"));
+
+		Mission(4);
+		Win();
 		Run("Replay");
 		Assert.Equal(4, GlobalInfo.levelnumber);
 		Assert.True(gm.Mission[3].activeSelf);
 
 		Mission(5);
-		Run("skip");
-		KillAll();
-		Run("wait 5.5");
+		Win();
 		Assert.True(gm.complete.activeSelf);
 		Assert.False(gm.missionCom.activeSelf);
 		Run("Replay");
