@@ -28,7 +28,6 @@ namespace UnityEngine {
 			float d = Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f);
 			return (float)(Math.Acos(d) * 180.0 / Math.PI);
 		}
-		public override string ToString () { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
 	public struct Vector2 {
@@ -135,7 +134,6 @@ namespace UnityEngine {
 		public static bool operator != (Rect a, Rect b) { return !(a == b); }
 		public override bool Equals (object o) { return o is Rect && (Rect)o == this; }
 		public override int GetHashCode () { return x.GetHashCode() ^ y.GetHashCode() ^ width.GetHashCode() ^ height.GetHashCode(); }
-		public override string ToString () { return string.Format("({0:F2}, {1:F2}, {2:F2}, {3:F2})", x, y, width, height); }
 	}
 
 	public struct Color {
