@@ -103,17 +103,22 @@ public static class Host {
 		Transform aim = mission == 1 ? g.fps.GetComponent<FPSController>().gun_V : g.mytank.GetComponent<MyTankController>().carronSP;
 		foreach (string tag in new[] { "character", "EnemyTank", "moveEnemyTank" }) {
 			foreach (GameObject e in GameObject.FindGameObjectsWithTag(tag)) {
-				Vector3 d = e.transform.position - aim.position, f = aim.forward;
-				d.y = f.y = 0;
-				float angle = Vector3.Angle(f, d);
-				string side = Vector3.Dot(d, Vector3.Cross(Vector3.up, f)) < 0 ? "left" : "right";
-				s.AppendFormat("  {0} health {1:F0}: {2:F0} deg {3}, {4:F0} m\n", e.name, Health(e), angle, side, d.magnitude);
+				float angle = Bearing(aim, e.transform.position);
+				s.AppendFormat("  {0} health {1:F0}: {2:F0} deg {3}, {4:F0} m\n", e.name, Health(e), Math.Abs(angle), angle < 0 ? "left" : "right",
+					Vector3.Distance(e.transform.position, aim.position));
 			}
 		}
 		return s.ToString().TrimEnd();
 	}
 
-	static float Health (GameObject e) {
+	/// <summary>Degrees the target lies right (negative: left) of where aim points, seen from above.</summary>
+	public static float Bearing (Transform aim, Vector3 target) {
+		Vector3 d = target - aim.position, f = aim.forward;
+		d.y = f.y = 0;
+		return Vector3.Angle(f, d) * (Vector3.Dot(d, Vector3.Cross(Vector3.up, f)) < 0 ? -1 : 1);
+	}
+
+	public static float Health (GameObject e) {
 		if (e.GetComponent<AiTankBehaviour>() != null) return e.GetComponent<AiTankBehaviour>().pd;
 		if (e.GetComponent<MoveAiTank>() != null) return e.GetComponent<MoveAiTank>().pd;
 		return e.GetComponent<CharacterController>().pd;

@@ -46,25 +46,15 @@ static class Play {
 
 	/// <summary>Drags the turret round to face the target, as a player would.</summary>
 	public static void Aim (GameObject target) {
-		Transform turret = Tank.GetComponent<CameraController>().turret;
-		Vector3 d = target.transform.position - turret.position, f = turret.forward;
-		d.y = f.y = 0;
-		float angle = Vector3.Angle(f, d) * (Vector3.Dot(d, Vector3.Cross(Vector3.up, f)) < 0 ? -1 : 1);
-		Run("drag " + (angle / 20f) + " 0");
+		Run("drag " + Host.Bearing(Tank.GetComponent<CameraController>().turret, target.transform.position) / 20f + " 0");
 	}
 
 	/// <summary>Takes the enemies down one a frame, as shells would, until none is left.</summary>
 	public static void KillAll (Func<bool> stop = null) {
 		while (GameManager.childcount > 0 && (stop == null || !stop())) {
-			GameObject e = Tagged("EnemyTank").Concat(Tagged("moveEnemyTank")).Concat(Tagged("character")).First(g => Health(g) > 0);
+			GameObject e = Tagged("EnemyTank").Concat(Tagged("moveEnemyTank")).Concat(Tagged("character")).First(g => Host.Health(g) > 0);
 			e.SendMessage("HealthFunc", 100f, SendMessageOptions.DontRequireReceiver);
 			Run("frame");
 		}
-	}
-
-	public static float Health (GameObject e) {
-		if (e.GetComponent<AiTankBehaviour>() != null) return e.GetComponent<AiTankBehaviour>().pd;
-		if (e.GetComponent<MoveAiTank>() != null) return e.GetComponent<MoveAiTank>().pd;
-		return e.GetComponent<CharacterController>().pd;
 	}
 }
