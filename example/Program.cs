@@ -236,7 +236,7 @@ public static class Host {
 		GameManager g = Add<GameManager>(Make("GameManager", null));
 		g.ingame = Make("ingame", null);
 		foreach (string panel in new[] { "missionCom", "complete", "missionFail", "pauseMenu" })
-			g.GetType().GetField(panel).SetValue(g, Make(panel, null, active: false));
+			Set(g, panel, Make(panel, null, active: false));
 		g.firebutton = Add<UISprite>(Make("firebutton", g.ingame.transform));
 		g.firebutton1 = Add<UISprite>(Make("firebutton1", g.ingame.transform));
 		g.artfirebutton = Make("artfirebutton", g.ingame.transform);
