@@ -17,6 +17,7 @@ public class AiTankBehaviour : MonoBehaviour {
 	public Transform gyro = null;
 
 	private float shotTime = 0f;
+	private float shotDelay;
 	
 	// 포탄의 발사에 적용하기 위한 실제 Position
 	private Vector3 realAimPos = Vector3.zero;
@@ -34,6 +35,7 @@ public class AiTankBehaviour : MonoBehaviour {
 		// Per-tank random aim offset added to the shell's look target, so shots land around the
 		// player tank rather than on one point.
 		offset = new Vector3 (Random.Range (-0.5f, 0.5f), Random.Range (0.1f, 0.4f), Random.Range (-0.5f, 0.5f));
+		shotDelay = Random.Range(3.0f,6.0f);
 		mytank = GameObject.FindGameObjectWithTag ("mytank");
 		// Brake를 검
 		foreach (WheelCollider collider in Wheel) {
@@ -144,9 +146,10 @@ public class AiTankBehaviour : MonoBehaviour {
 				}
 				
 				// 포탄 발사
-				if(shotTime>Random.Range(3.0f,6.0f))
+				if(shotTime>shotDelay)
 				{
 					shotTime = 0;
+					shotDelay = Random.Range(3.0f,6.0f);
 					GameObject FlameObj=(GameObject)Instantiate (AiTankShootFlame, carronSP.position, carronSP.rotation);
 					// 대상으로 향하는 포탄 인스턴스화
 					GameObject ShellObj = (GameObject)Instantiate (AiTankShell, carronSP.position, carronSP.rotation);

@@ -12,6 +12,7 @@ public class CameraShake : MonoBehaviour {
 	public float shake;
 	
 	private Vector3 originalPos;
+	private Vector3 jitter;
 	
 	void Awake() {
 		if (!camTransform) {
@@ -24,14 +25,16 @@ public class CameraShake : MonoBehaviour {
 	}
 	
 	void Update() {
-		// Rebased each frame from the current, already shaken position, so the camera can drift
-		// rather than return to a fixed rest point.
-		originalPos = camTransform.localPosition;
+		// Rebased each frame from the current position less last frame's jitter, so the camera
+		// follows other moves and returns to its rest point when the shake ends.
+		originalPos = camTransform.localPosition - jitter;
 		if (shake > 0) {
-			camTransform.localPosition = originalPos + Random.insideUnitSphere * shakeAmount;
+			jitter = Random.insideUnitSphere * shakeAmount;
+			camTransform.localPosition = originalPos + jitter;
 			shake -= Time.deltaTime * decreaseFactor;
 		} else {
 			shake=0.0f;
+			jitter = Vector3.zero;
 			camTransform.localPosition=originalPos;
 		}
 	}

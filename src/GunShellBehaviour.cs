@@ -19,10 +19,10 @@ public class GunShellBehaviour : MonoBehaviour {
 		
 		
 		RaycastHit hit;
-		// Soldiers are found by a 2-unit ray ahead rather than by collision. A hit costs 27 health
-		// only while pd is nonzero, and then spawns an effect 0.9 to 1.2 units above them with a
-		// small random horizontal offset.
-		if (Physics.Raycast (transform.position, transform.forward, out hit, 2f)) {
+		// Soldiers are found by a ray ahead as long as one frame's move rather than by collision. A
+		// hit costs 27 health only while pd is nonzero, and then spawns an effect 0.9 to 1.2 units
+		// above them with a small random horizontal offset.
+		if (Physics.Raycast (transform.position, transform.forward, out hit, 250f*Time.deltaTime)) {
 			if (hit.collider.gameObject.tag=="character"){
 				Destroy(gameObject);
 				if(hit.collider.gameObject.transform.GetComponent<CharacterController>().pd!=0){

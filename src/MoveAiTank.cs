@@ -17,6 +17,7 @@ public class MoveAiTank : MonoBehaviour {
 	public Transform gyroBase;
 	public Transform gyro;
 	float shotTime = 0.0f;
+	float shotDelay;
 	Vector3 realAimPos = Vector3.zero;
 
 	public GameObject AiTankShootFlame;
@@ -34,6 +35,7 @@ public class MoveAiTank : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		offset = new Vector3(Random.Range(-1.0f,1.0f), Random.Range(0.2f,6.0f), Random.Range(-1.0f,1.0f));
+		shotDelay = Random.Range(3.0f,7.0f);
 		mytank = GameObject.FindGameObjectWithTag ("mytank");
 		foreach (WheelCollider WC in Wheel) {
 			// Infinite brake torque keeps the wheel colliders from rolling. Movement is done by
@@ -133,10 +135,10 @@ public class MoveAiTank : MonoBehaviour {
 							qt = -qt;
 						Turret.RotateAroundLocal (new Vector3 (0, 1, 0), qt);
 					}
-					// A new random threshold is drawn every frame, so the actual gap between shots
-					// varies and is not a clean 3–7 s.
-					if (shotTime > Random.Range(3.0f,7.0f)) {
+					// A new random threshold is drawn after each shot, so shots come 3 to 7 s apart.
+					if (shotTime > shotDelay) {
 						shotTime = 0.0f;
+						shotDelay = Random.Range(3.0f,7.0f);
 						GameObject AiTankflame = (GameObject)Instantiate (AiTankShootFlame, carronSP.position, carronSP.rotation);
 						GameObject AiTankShelltemp = (GameObject)Instantiate (AiTankShell, carronSP.position, carronSP.rotation);
 						AiTankShelltemp.transform.LookAt (mytank.transform.position+offset);

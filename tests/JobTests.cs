@@ -196,6 +196,9 @@ public class JobTests {
 		float hits = (1 - Tank.mytankHealth) / 0.15f;
 		Assert.True(hits > 0.99f && System.Math.Abs(hits - System.Math.Round(hits)) < 0.001f);
 		Assert.True(shake > 0);
+		// Once the shake ends the camera is back at its place behind the gun.
+		while (Camera.main.GetComponent<CameraShake>().shake != 0) Run("frame");
+		Assert.True(Vector3.Distance(new Vector3(0, 3, -8), Camera.main.transform.localPosition) < 0.001f);
 		Tank.mytankHealth = 1000;
 		MoveAiTank mover = Tagged("moveEnemyTank")[0].GetComponent<MoveAiTank>();
 		Vector3 start = mover.transform.position;
@@ -225,6 +228,10 @@ public class JobTests {
 		Assert.Equal(new float[] { 100, 73, 46, 19, 0 }, seen);
 		Assert.Equal(2, GameManager.childcount);
 		Assert.True(animator.GetBool("IsDeath"));
+		// One standing 23 units off, between where two frames' moves of a shell end, is hit too.
+		Tagged("character").First(s => s.GetComponent<CharacterController>().pd > 0).transform.position = new Vector3(0, 1.5f, 23);
+		Run("wait 1.5");
+		Assert.Equal(1, GameManager.childcount);
 	}
 
 	static void Win () {
