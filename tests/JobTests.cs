@@ -197,7 +197,7 @@ public class JobTests {
 		Assert.True(hits > 0.99f && System.Math.Abs(hits - System.Math.Round(hits)) < 0.001f);
 		Assert.True(shake > 0);
 		// Once the shake ends the camera is back at its place behind the gun.
-		while (Camera.main.GetComponent<CameraShake>().shake != 0) Run("frame");
+		for (int i = 0; i < 30 && Camera.main.GetComponent<CameraShake>().shake != 0; i++) Run("frame");
 		Assert.True(Vector3.Distance(new Vector3(0, 3, -8), Camera.main.transform.localPosition) < 0.001f);
 		Tank.mytankHealth = 1000;
 		MoveAiTank mover = Tagged("moveEnemyTank")[0].GetComponent<MoveAiTank>();
