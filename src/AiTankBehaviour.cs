@@ -150,7 +150,7 @@ public class AiTankBehaviour : MonoBehaviour {
 				{
 					shotTime = 0;
 					shotDelay = Random.Range(3.0f,6.0f);
-					GameObject FlameObj=(GameObject)Instantiate (AiTankShootFlame, carronSP.position, carronSP.rotation);
+					Instantiate (AiTankShootFlame, carronSP.position, carronSP.rotation);
 					// 대상으로 향하는 포탄 인스턴스화
 					GameObject ShellObj = (GameObject)Instantiate (AiTankShell, carronSP.position, carronSP.rotation);
 					ShellObj.transform.LookAt(mytank.transform.position+offset);
@@ -164,7 +164,7 @@ public class AiTankBehaviour : MonoBehaviour {
 			// Deactivating first stops further Updates, so the destroy effect is spawned only
 			// once.
 			gameObject.SetActive(false);
-			GameObject destEffect = (GameObject)Instantiate (destroyTank, transform.position, transform.rotation);		
+			Instantiate (destroyTank, transform.position, transform.rotation);		
 				}
 	}
 	public void HealthFunc(float blood){

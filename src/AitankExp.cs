@@ -17,7 +17,7 @@ public class AitankExp : MonoBehaviour {
 	void OnCollisionEnter(Collision col){
 		if(col.collider.gameObject.tag=="destank")
 		{
-		GameObject hitPar1=(GameObject)Instantiate(destroytankpar,transform.position,Quaternion.identity);	
+		Instantiate(destroytankpar,transform.position,Quaternion.identity);	
 				}
 			}
 }

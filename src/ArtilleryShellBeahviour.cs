@@ -21,12 +21,12 @@ public class ArtilleryShellBeahviour : MonoBehaviour {
 		if (col.gameObject.tag=="mytank") {
 			Camera.main.transform.GetComponent<CameraShake>().shake=0.05f;
 			col.gameObject.transform.GetComponent<MyTankController>().mytankHealth-=0.15f;
-			GameObject cloneparA =(GameObject) Instantiate (artilleryshellpar, col.contacts[0].point, Quaternion.identity);
+			Instantiate (artilleryshellpar, col.contacts[0].point, Quaternion.identity);
 			
 
 			Destroy(gameObject);
 		} else {
-			GameObject cloneparB =(GameObject) Instantiate (otherpar, col.contacts[0].point, Quaternion.identity);
+			Instantiate (otherpar, col.contacts[0].point, Quaternion.identity);
 			Destroy(gameObject);
 		
 		}

@@ -209,7 +209,7 @@ public class GameManager : MonoBehaviour {
 				// drops below 0.1 the game stops and the fail screen is shown.
 				if (Time.timeScale < 0.1f) {
 					if (admobflag) {
-						GameObject temp = GameObject.Find("Admob");
+						GameObject.Find("Admob");
 						admobflag = false;
 					}
 					Time.timeScale = 0;
@@ -284,7 +284,7 @@ public class GameManager : MonoBehaviour {
 				mytank.SetActive(false);
 				if(istankdes){
 				// istankdes limits the wreck to one spawn, raised 2 units above the tank.
-				GameObject temp=(GameObject) Instantiate(mytankdestroy,mytank.transform.position+new Vector3(0,2,0),mytank.transform.rotation);
+				Instantiate(mytankdestroy,mytank.transform.position+new Vector3(0,2,0),mytank.transform.rotation);
 					istankdes=false;
 				}
 				if (Time.timeScale < 0.1f) {

@@ -27,18 +27,18 @@ public class GrenadeShellBehaviour : MonoBehaviour {
 			}
 
 
-			GameObject cloneparC =(GameObject) Instantiate (grenadepar, col.contacts[0].point, Quaternion.identity);
+			Instantiate (grenadepar, col.contacts[0].point, Quaternion.identity);
 		} else if (col.gameObject.tag=="EnemyTank"){
 			Destroy(gameObject);
 			if (col.gameObject.GetComponent<AiTankBehaviour>().pd!=0){
 			col.gameObject.SendMessage("HealthFunc",48f, SendMessageOptions.DontRequireReceiver);
 			}
-			GameObject cloneparE =(GameObject) Instantiate (grenadepar, col.contacts[0].point, Quaternion.identity);
+			Instantiate (grenadepar, col.contacts[0].point, Quaternion.identity);
 		} else {
 			Destroy (gameObject);
 			// When no enemy tank is hit, the effect spawns at the shell's position rather than the
 			// contact point.
-			GameObject cloneparD =(GameObject) Instantiate (grenadepar, transform.position, Quaternion.identity);
+			Instantiate (grenadepar, transform.position, Quaternion.identity);
 
 		}
 		

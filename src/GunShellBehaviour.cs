@@ -27,7 +27,7 @@ public class GunShellBehaviour : MonoBehaviour {
 				Destroy(gameObject);
 				if(hit.collider.gameObject.transform.GetComponent<CharacterController>().pd!=0){
 					hit.collider.gameObject.transform.GetComponent<CharacterController>().HealthFunc(27f);
-					GameObject cloneHelip =(GameObject) Instantiate (helipar, hit.collider.transform.position+new Vector3(Random.Range(0f,0.5f),Random.Range(0.9f,1.2f),Random.Range(0f,0.5f)), Quaternion.identity);
+					Instantiate (helipar, hit.collider.transform.position+new Vector3(Random.Range(0f,0.5f),Random.Range(0.9f,1.2f),Random.Range(0f,0.5f)), Quaternion.identity);
 				}
 			}
 		}
@@ -44,17 +44,17 @@ public class GunShellBehaviour : MonoBehaviour {
 				col.gameObject.SendMessage("HealthFunc",1f, SendMessageOptions.DontRequireReceiver);
 			}
 			
-			GameObject cloneparA =(GameObject) Instantiate (gunshellpar, col.contacts[0].point, Quaternion.identity);
+			Instantiate (gunshellpar, col.contacts[0].point, Quaternion.identity);
 			
 		} else if (col.gameObject.tag=="EnemyTank"){
 			Destroy(gameObject);
 			if (col.gameObject.GetComponent<AiTankBehaviour>().pd!=0){
 				col.gameObject.SendMessage("HealthFunc",1f, SendMessageOptions.DontRequireReceiver);
 			}
-			GameObject cloneparB =(GameObject) Instantiate (gunshellpar, col.contacts[0].point, Quaternion.identity);
+			Instantiate (gunshellpar, col.contacts[0].point, Quaternion.identity);
 		} else {
 			Destroy (gameObject);
-			GameObject cloneparD =(GameObject) Instantiate (gunshellpar, transform.position, Quaternion.identity);
+			Instantiate (gunshellpar, transform.position, Quaternion.identity);
 			
 		}
 		

@@ -35,7 +35,7 @@ public class MissileController : MonoBehaviour {
 	IEnumerator missilelanuch(){
 		// The missile spawns only after the launch clip has finished playing.
 		yield return new WaitForSeconds(animation["Take 001"].length);
-		GameObject tankpar = Instantiate(misslepar,shellpos.transform.position,shellpos.transform.rotation) as GameObject;
+		Instantiate(misslepar,shellpos.transform.position,shellpos.transform.rotation);
 		GameObject tankshell = Instantiate(MissilePrefab,shellpos.transform.position,shellpos.transform.rotation) as GameObject;
 		Camera.main.transform.GetComponent<CameraShake>().shake = 0.015f;
 		tankshell.transform.LookAt (realpos);

@@ -30,17 +30,17 @@ public class MissileshellBehaviour : MonoBehaviour {
 			if(col.gameObject.GetComponent<MoveAiTank>().pd !=0){
 				col.gameObject.SendMessage("HealthFunc", 100f,SendMessageOptions.DontRequireReceiver);
 			}
-			GameObject temp = Instantiate(missilepar,col.contacts[0].point,Quaternion.identity) as GameObject;
+			Instantiate(missilepar,col.contacts[0].point,Quaternion.identity);
 		}else if(col.gameObject.tag == "EnemyTank"){
 			Destroy(gameObject);
 			if(col.gameObject.GetComponent<AiTankBehaviour>().pd !=0){
 				col.gameObject.SendMessage("HealthFunc", 100f,SendMessageOptions.DontRequireReceiver);
 			}
-			GameObject temp = Instantiate(missilepar, col.contacts[0].point, Quaternion.identity)    as GameObject;
+			Instantiate(missilepar, col.contacts[0].point, Quaternion.identity);
 		}
 		else{
 			Destroy(gameObject);
-			GameObject temp = Instantiate(missilepar, transform.position, Quaternion.identity)    as GameObject;
+			Instantiate(missilepar, transform.position, Quaternion.identity);
 		}
 	}
 }

@@ -139,7 +139,7 @@ public class MoveAiTank : MonoBehaviour {
 					if (shotTime > shotDelay) {
 						shotTime = 0.0f;
 						shotDelay = Random.Range(3.0f,7.0f);
-						GameObject AiTankflame = (GameObject)Instantiate (AiTankShootFlame, carronSP.position, carronSP.rotation);
+						Instantiate (AiTankShootFlame, carronSP.position, carronSP.rotation);
 						GameObject AiTankShelltemp = (GameObject)Instantiate (AiTankShell, carronSP.position, carronSP.rotation);
 						AiTankShelltemp.transform.LookAt (mytank.transform.position+offset);
 					}
@@ -174,7 +174,7 @@ public class MoveAiTank : MonoBehaviour {
 		}else{
 			// At zero health the tank hides itself and leaves a wreck in its place.
 			gameObject.SetActive(false);
-			GameObject tankdes = (GameObject)Instantiate(destroyTank, transform.position, transform.rotation);
+			Instantiate(destroyTank, transform.position, transform.rotation);
 		}
 	}
 	
