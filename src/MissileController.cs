@@ -24,7 +24,7 @@ public class MissileController : MonoBehaviour {
 		if(GlobalInfo.ismshell){
 				realpos = GetComponent<MyTankController>().realAimPos;
 				animation.CrossFade("Take 001");
-				StartCoroutine(missilelanuch());
+				StartCoroutine(missilelaunch());
 				// Clearing the flag in the same frame keeps one press from launching more than
 				// once.
 				GlobalInfo.ismshell = false;
@@ -32,7 +32,7 @@ public class MissileController : MonoBehaviour {
 
 	}
 	
-	IEnumerator missilelanuch(){
+	IEnumerator missilelaunch(){
 		// The missile spawns only after the launch clip has finished playing.
 		yield return new WaitForSeconds(animation["Take 001"].length);
 		Instantiate(misslepar,shellpos.transform.position,shellpos.transform.rotation);

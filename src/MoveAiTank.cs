@@ -47,7 +47,7 @@ public class MoveAiTank : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		float qt,jt = 0.0f;
+		float val,rad = 0.0f;
 		// Stays idle until the intro camera ends.
 		if (!GameManager.instance.isstart) {
 			return;
@@ -97,43 +97,43 @@ public class MoveAiTank : MonoBehaviour {
 					Vector3 dis = Vector3.zero; 
 				
 					dis = realAimPos - Turret.position;
-					qt = Vector3.Angle (Turret.up, dis);
+					val = Vector3.Angle (Turret.up, dis);
 				
 				
-					jt = Vector3.Angle (Turret.up, carronSP.forward);
+					rad = Vector3.Angle (Turret.up, carronSP.forward);
 					// Barrel elevation is kept within 80–100° from the turret's up axis, which is
 					// about ±10° of pitch.
-					qt = Mathf.Clamp (qt, 80, 100);
-					jt = (qt - jt) * Mathf.PI / 180;
+					val = Mathf.Clamp (val, 80, 100);
+					rad = (val - rad) * Mathf.PI / 180;
 					
 					// Limits barrel pitch to 0.5 rad/s.
 					float maxRad = 0.5f * Time.deltaTime;	                               
-					if (Mathf.Abs (jt) > maxRad) {
-						jt = Mathf.Sign (jt) * maxRad;
+					if (Mathf.Abs (rad) > maxRad) {
+						rad = Mathf.Sign (rad) * maxRad;
 					}
-					Carron.RotateAroundLocal (new Vector3 (1, 0, 0), jt);
+					Carron.RotateAroundLocal (new Vector3 (1, 0, 0), rad);
 					
 					
 					// Projects the target onto the turret plane through gyro so that only yaw is
 					// measured for the turret.
 					dis = realAimPos - gyroBase.position;
-					qt = Vector3.Angle (Turret.up, dis);
-					qt = dis.magnitude * Mathf.Cos (qt * Mathf.PI / 180);
-					dis = Turret.up * qt;
+					val = Vector3.Angle (Turret.up, dis);
+					val = dis.magnitude * Mathf.Cos (val * Mathf.PI / 180);
+					dis = Turret.up * val;
 					gyro.position = gyroBase.position + dis;
 					gyro.LookAt (realAimPos, Turret.up);
-					qt = Vector3.Angle (Turret.forward, gyro.forward);
-					qt = qt * Mathf.PI / 180;
+					val = Vector3.Angle (Turret.forward, gyro.forward);
+					val = val * Mathf.PI / 180;
 					// Limits turret yaw to 0.3 rad/s. The sign comes from which side of
 					// Turret.right the target lies on.
-					jt = 0.3f * Time.deltaTime;
-					if (qt > jt)
-						qt = jt;
-					jt = Vector3.Angle (Turret.right, gyro.forward);
-					if (jt != 90) {
-						if (jt > 90)
-							qt = -qt;
-						Turret.RotateAroundLocal (new Vector3 (0, 1, 0), qt);
+					rad = 0.3f * Time.deltaTime;
+					if (val > rad)
+						val = rad;
+					rad = Vector3.Angle (Turret.right, gyro.forward);
+					if (rad != 90) {
+						if (rad > 90)
+							val = -val;
+						Turret.RotateAroundLocal (new Vector3 (0, 1, 0), val);
 					}
 					// A new random threshold is drawn after each shot, so shots come 3 to 7 s apart.
 					if (shotTime > shotDelay) {
@@ -149,10 +149,10 @@ public class MoveAiTank : MonoBehaviour {
 				if (Isaitankway) {
 					transform.Translate (transform.forward * Time.deltaTime * 1, Space.World);
 					Vector3 pathpos = new Vector3 (currentWaypoint.x, transform.position.y, currentWaypoint.z);
-					float angel = Vector3.Angle (transform.forward, (pathpos - transform.position).normalized);
+					float angle = Vector3.Angle (transform.forward, (pathpos - transform.position).normalized);
 					// Turns at 50°/s toward the waypoint, measured on the tank's own height, and
 					// only once it is off by more than one frame's turn.
-					if (angel > Time.deltaTime * 50) {
+					if (angle > Time.deltaTime * 50) {
 						if (Vector3.Angle (transform.right, (pathpos - transform.position).normalized) < 90) {
 							transform.RotateAround (transform.position, transform.up, Time.deltaTime * 50);
 						} else {
@@ -195,11 +195,11 @@ public class MoveAiTank : MonoBehaviour {
 	void OnGUI(){
 		if(Carron.renderer.isVisible){
 			Vector3 carronpos = Camera.main.WorldToScreenPoint(Carron.position);
-			float heit = 0f;
+			float height = 0f;
 			if(carronpos.z*3 <50){
-				heit = carronpos.z*3;
+				height = carronpos.z*3;
 			}else{
-				heit = 50;
+				height = 50;
 			}
 			if(pd >50){
 				GUI.color = Color.green;
