@@ -151,7 +151,7 @@ public class GameManager : MonoBehaviour {
 			if (firebutton.fillAmount <= 0)
 			{
 				firebutton.fillAmount = 0;
-				isgrenadeshell = true; ;
+				isgrenadeshell = true;
 			}
 		}
 		// Mission 1 and the other missions run the same win and lose flow, but only missions 2 to
@@ -340,7 +340,7 @@ public class GameManager : MonoBehaviour {
 			if (firebutton1.fillAmount <= 0)
 			{
 				firebutton1.fillAmount = 0;
-				ismissileshell = true; ;
+				ismissileshell = true;
 			}
 		}
 	}
@@ -413,7 +413,7 @@ public class GameManager : MonoBehaviour {
 		GlobalInfo.isgunshell = true;
 	}
 	public void BulletShootRelease(){
-		GlobalInfo.isgunshell = false;;
+		GlobalInfo.isgunshell = false;
 	}
 	
 	public void MissileShoot(){

@@ -22,7 +22,7 @@ public class MoveEnemyTankHealth : MonoBehaviour {
 		health =10* mat.pd/100;
 		transform.LookAt(playerPos,Vector3.up);
 		transform.localScale = new Vector3(health,0.7f,0.05f);
-		// Red is never reset, which is fine because pd never goes back up in the code shown.
+		// Red is never reset, as pd never goes back up.
 		if(mat.pd<50){
 			transform.renderer.material.color = Color.red;
 		}
