@@ -15,14 +15,15 @@ public class GunShellBehaviour : MonoBehaviour {
 	void Update () {
 		// Moves 250 units/s forward in local space and drops 1 unit/s, without using physics
 		// velocity.
-		transform.Translate(0,-1f*Time.deltaTime,250f*Time.deltaTime);
+		float move = 250f*Time.deltaTime;
+		transform.Translate(0,-1f*Time.deltaTime,move);
 		
 		
 		RaycastHit hit;
 		// Soldiers are found by a ray ahead as long as one frame's move rather than by collision. A
 		// hit costs 27 health only while pd is nonzero, and then spawns an effect 0.9 to 1.2 units
 		// above them with a small random horizontal offset.
-		if (Physics.Raycast (transform.position, transform.forward, out hit, 250f*Time.deltaTime)) {
+		if (Physics.Raycast (transform.position, transform.forward, out hit, move)) {
 			if (hit.collider.gameObject.tag=="character"){
 				Destroy(gameObject);
 				if(hit.collider.gameObject.transform.GetComponent<CharacterController>().pd!=0){
